@@ -135,7 +135,7 @@ public static class Scenes
             energy.AddComponent<EnergyObject>();
             energy.AddComponent<particleRot>().speed = new Vector3(0, 90, 0);
         }
-        Make("Life", -2, 0, "life", Cube(1), true).AddComponent<LifeObject>().value = 3;
+        Make("Life", 0, -2, "life", Cube(1), true).AddComponent<LifeObject>().value = 3;
         Make("Ship", 0, -5, "ship", Cube(2), true).AddComponent<Ship>();
     }
 
