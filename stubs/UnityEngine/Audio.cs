@@ -8,7 +8,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum FFTWindow { Rectangular }
+    public enum FFTWindow { }
 
     public class AudioClip
     {

@@ -82,14 +82,13 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r, g, b, a;
+        public float r, g, b;
 
-        internal Color(float r, float g, float b, float a = 1)
+        internal Color(float r, float g, float b)
         {
             this.r = r;
             this.g = g;
             this.b = b;
-            this.a = a;
         }
 
         public static Color red => new Color(1, 0, 0);
@@ -98,7 +97,7 @@ namespace UnityEngine
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Math.Clamp(t, 0, 1);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t);
         }
     }
 
