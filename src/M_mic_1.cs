@@ -146,8 +146,8 @@ public class M_mic_1 : MonoBehaviour {
         _audio.mute = false;
 
         // This blocks the frame until the device has written samples, so Play does not start on an
-        // empty clip.
-        while (!(Microphone.GetPosition(null) > 0)) { } // wait until the recording has started
+        // empty clip. Without a recording there is nothing to wait for.
+        while (Microphone.IsRecording(null) && !(Microphone.GetPosition(null) > 0)) { } // wait until the recording has started
 
         _audio.Play();  // play the recording
 
@@ -209,8 +209,6 @@ public class M_mic_1 : MonoBehaviour {
 
         t_talk++;
 
-        // Sonic() also advances SonicTimer, so it grows twice per frame. A SonicTimer_CD of 1
-        // therefore elapses after about 0.5 s.
         SonicTimer += Time.deltaTime;
 
 
@@ -291,7 +289,6 @@ public class M_mic_1 : MonoBehaviour {
 
 
     void Sonic() {
-        SonicTimer += Time.deltaTime;
         // GetKeyDown is true for one frame per press, so holding Space fires once.
         if (Input.GetKeyDown(KeyCode.Space) && !SonicCD) {
             SonicTimer = 0;

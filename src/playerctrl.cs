@@ -56,8 +56,9 @@ public class playerctrl : MonoBehaviour
         this._audio.clip = Microphone.Start((string)null, true, 100, this.audioSampleRate);
         this._audio.mute = false;
         
-        // Waits until the microphone has written samples, so playback starts with data.
-        while (!(Microphone.GetPosition((string)null) > 0)) { }
+        // Waits until the microphone has written samples, so playback starts with data. Without a
+        // recording there is nothing to wait for.
+        while (Microphone.IsRecording((string)null) && !(Microphone.GetPosition((string)null) > 0)) { }
         this._audio.Play();
     }
 
@@ -158,7 +159,6 @@ public class playerctrl : MonoBehaviour
     }
     void Sonic()
     {
-        SonicTimer += Time.deltaTime;
         // Space sends a mid-power sense wave with strength 60 and duration 3.5. It shares the
         // voice cooldown.
         if (Input.GetKeyDown(KeyCode.Space))

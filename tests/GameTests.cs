@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
@@ -122,6 +123,8 @@ public class GameTests
         Play("", "space");
         Assert.Single(Waves());
         Play("", "", "", "space");
+        Assert.Single(Waves());
+        Play("", "", "", "space");
         Assert.Equal(2, Waves().Count);
     }
 
@@ -150,7 +153,8 @@ public class GameTests
     public void ASenseWaveFlashesTheWallOnceUntilItGoesIdle()
     {
         Run("Main", "space");
-        Play(Times(5));
+        Play(Times(9));
+        Player.transform.position = new Vector3(0, 0, 1);
         Play("space");
         var second = Waves()[1];
         var animator = Find<Animator>();
@@ -215,7 +219,8 @@ public class GameTests
     [Fact]
     public void AQuietVoiceSendsAScaledSenseWaveAndSilenceNothing()
     {
-        Run("Main", Times(20));
+        // With no microphone the scene starts and stays silent.
+        Assert.True(Task.Run(() => Run("Main", Times(20))).Wait(5000));
         Assert.Empty(Waves());
         Voice(7);
         Run("Main", "", "");
@@ -234,11 +239,13 @@ public class GameTests
         Voice(100);
         Run("Main", "space", "");
         Assert.Single(Waves());
-        Play(Times(5, "w"));
+        Play(Times(8, "w"));
+        Assert.Single(Waves());
+        Play("w");
         var attack = Waves().Single(w => w.type == SonicType.Attack);
         Assert.Equal(80, attack.GetPower());
         Assert.Equal(Player.transform.position, Player.mat.vectors["_PlayerPos"]);
-        Assert.Equal(0.5f, Player.transform.position.z, 3);
+        Assert.Equal(0.9f, Player.transform.position.z, 3);
     }
 
     [Fact]
@@ -258,7 +265,7 @@ public class GameTests
     [Fact]
     public void TheMicPlayerWalksTurnsAndFiresByVoiceAndSpace()
     {
-        Run("Mic", "space");
+        Assert.True(Task.Run(() => Run("Mic", "space")).Wait(5000));
         Assert.Equal(2, Find<destory>().GetComponent<Rigidbody>().velocity.z, 3);
         Play("w", "d");
         var mic = Find<M_mic_1>();

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, not the engine itself: a microphone that records from the 16-bit
-// mono WAV file named by the environment variable MICROPHONE (silence where it is unset), and
+// mono WAV file named by the environment variable MICROPHONE (no device where it is unset), and
 // playback of its clip in game time.
 using System;
 using System.Diagnostics;
@@ -28,9 +28,10 @@ namespace UnityEngine
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
             Microphone.frequency = frequency;
-            recording = Stopwatch.StartNew();
+            // With no device nothing records and there is no clip.
+            recording = File == null ? null : Stopwatch.StartNew();
+            if (File == null) return null;
             var clip = new AudioClip { frequency = frequency };
-            if (File == null) return clip;
             var b = System.IO.File.ReadAllBytes(File);
             // Walks the RIFF chunks: the rate in "fmt ", 16-bit samples in "data".
             for (int i = 12, size; i + 8 <= b.Length; i += 8 + size + (size & 1))
@@ -46,7 +47,9 @@ namespace UnityEngine
         }
 
         // Samples written so far, in real time.
-        public static int GetPosition(string deviceName) => (int)(recording.Elapsed.TotalSeconds * frequency);
+        public static int GetPosition(string deviceName) => recording == null ? 0 : (int)(recording.Elapsed.TotalSeconds * frequency);
+
+        public static bool IsRecording(string deviceName) => recording != null;
     }
 
     public class AudioSource : Component
@@ -57,9 +60,10 @@ namespace UnityEngine
 
         public void Play() => started = Host.time;
 
-        // The samples just before the play position, which advances in game time.
+        // The samples just before the play position, which advances in game time; silence without a clip.
         public void GetOutputData(float[] samples, int channel)
         {
+            var clip = this.clip ?? new AudioClip();
             int end = (int)((Host.time - started) * clip.frequency);
             for (int k = 0; k < samples.Length; k++)
             {
