@@ -68,16 +68,14 @@ public class M_mic_1 : MonoBehaviour {
 
         foreach (float wave in waveData) {
 
-            float level = wave;
-
-            levelMax += Mathf.Abs(level);
+            levelMax += Mathf.Abs(wave);
 
         }
 
         // This is the mean absolute sample over 256 samples. If every sample is ±0.01, the result
         // is 0.01, and with sensitivity 2000 the loudness is 20, which falls in the weak-shot
         // band.
-        return (float)levelMax / 256;
+        return levelMax / 256;
 
     }
 
@@ -226,7 +224,7 @@ public class M_mic_1 : MonoBehaviour {
 
                     SonicCD = true;
 
-                    GameObject go = Instantiate(sonic, transform.position, transform.rotation) as GameObject;
+                    GameObject go = Instantiate(sonic, transform.position, transform.rotation);
 
                     go.GetComponent<Rigidbody>().AddForce(go.transform.forward * ShootForce);
 
@@ -256,7 +254,7 @@ public class M_mic_1 : MonoBehaviour {
 
 
 
-                    GameObject go = (GameObject) Instantiate(sonic, transform.position, transform.rotation);
+                    GameObject go = Instantiate(sonic, transform.position, transform.rotation);
 
                     go.GetComponent<Rigidbody>().AddForce(go.transform.forward * ShootForce * 2);
 
@@ -293,7 +291,7 @@ public class M_mic_1 : MonoBehaviour {
         if (Input.GetKeyDown(KeyCode.Space) && !SonicCD) {
             SonicTimer = 0;
             SonicCD = true;
-            GameObject go = Instantiate(sonic, transform.position, transform.rotation) as GameObject;
+            GameObject go = Instantiate(sonic, transform.position, transform.rotation);
             go.GetComponent<Rigidbody>().AddForce(go.transform.forward * ShootForce);
             if (SonicTimer >= SonicTimer_CD) {
                 SonicCD = false;

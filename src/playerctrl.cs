@@ -53,12 +53,12 @@ public class playerctrl : MonoBehaviour
         }
         SonicTimer = 0f;
         // Records from the default device into a looping 100-second clip at audioSampleRate.
-        this._audio.clip = Microphone.Start((string)null, true, 100, this.audioSampleRate);
+        this._audio.clip = Microphone.Start(null, true, 100, this.audioSampleRate);
         this._audio.mute = false;
         
         // Waits until the microphone has written samples, so playback starts with data. Without a
         // recording there is nothing to wait for.
-        while (Microphone.IsRecording((string)null) && !(Microphone.GetPosition((string)null) > 0)) { }
+        while (Microphone.IsRecording(null) && !(Microphone.GetPosition(null) > 0)) { }
         this._audio.Play();
     }
 
