@@ -62,20 +62,20 @@ public class M_mic_1 : MonoBehaviour {
 
         float[] waveData = new float[256];
 
-        float levelMax = 0;
+        float levelSum = 0;
 
         _audio.GetOutputData(waveData, 0);
 
         foreach (float wave in waveData) {
 
-            levelMax += Mathf.Abs(wave);
+            levelSum += Mathf.Abs(wave);
 
         }
 
         // This is the mean absolute sample over 256 samples. If every sample is ±0.01, the result
         // is 0.01, and with sensitivity 2000 the loudness is 20, which falls in the weak-shot
         // band.
-        return levelMax / 256;
+        return levelSum / 256;
 
     }
 

@@ -4,13 +4,13 @@ public class flashingCOL : MonoBehaviour
 {
     private bool isColliding;
     private bool anim_FlashToIdle = false;
-    private Animator Cube;
+    private Animator animator;
     public float Timer_Flash;
     public float Timer_FlashCD;
     // Start is called before the first frame update
     void Start()
     {
-        Cube = GetComponent<Animator>();
+        animator = GetComponent<Animator>();
         Timer_Flash = 0;
     }
 
@@ -26,7 +26,7 @@ public class flashingCOL : MonoBehaviour
 
         if (Timer_Flash >= Timer_FlashCD)
         { 
-            Cube.SetTrigger("idel");
+            animator.SetTrigger("idel");
             Timer_Flash = 0;
             anim_FlashToIdle = false;
         }
@@ -48,8 +48,8 @@ public class flashingCOL : MonoBehaviour
             sonic.Reflect();
             if(sonic.type == SonicType.Sense)
             {
-                Cube.SetTrigger("Gone");
-                Cube.SetTrigger("flash");
+                animator.SetTrigger("Gone");
+                animator.SetTrigger("flash");
                 anim_FlashToIdle = true;
             }
         }
